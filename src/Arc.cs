@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Vectrosity;
+
+
+public class Arc : MonoBehaviour {
+	public Pen Pen;
+	public Canvas Canvas;
+
+	VectorLine RenderLine;
+	List<Vector2> _viewportPoints;
+
+	float StartTime;
+	bool _done;
+
+	void Start()
+	{
+		_viewportPoints = new List<Vector2>() { Pen.ViewportStartPoint, Pen.ViewportStartPoint };
+		RenderLine = new VectorLine("Li3ne", _viewportPoints, Pen.ViewportWidth);
+		RenderLine.color = Pen.Color;
+
+		StartTime = - 1;
+	}
+
+	void Update()
+	{
+		if (_done) {
+			return;
+		}
+
+		if (StartTime < 0) {
+			StartTime = Time.time;
+		}
+		var delta_time = Time.time - StartTime;
+
+		if (delta_time >= Pen.DrawDuration) {
+			delta_time = Pen.DrawDuration;
+			_done = true;
+		}
+
+		var magnitude = delta_time * Pen.DrawSpeed;
+		var second_point = ((Pen.UnitVectorForAngle) * magnitude);
+		_viewportPoints[1] = Pen.ToScreenFromViewport(second_point) 
+			+ Pen.ViewportStartPoint;
+
+		RenderLine.SetCanvas(Canvas);
+		RenderLine.Draw();
+	}
+}

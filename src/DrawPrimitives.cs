@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class DrawPrimitives : MonoBehaviour
+{
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}
