@@ -1,0 +1,60 @@
+// Stand-in for the Unity engine (MonoBehaviour, coroutines): not Unity, only what the game's scripts call.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+    public class MonoBehaviour : Component {
+        internal static List<Coroutine> running = new List<Coroutine>();
+
+        // Runs to the first yield at once.
+        public Coroutine StartCoroutine(IEnumerator routine) {
+            var c = new Coroutine { routine = routine, owner = this };
+            running.Add(c);
+            c.Step();
+            return c;
+        }
+
+        public void StopCoroutine(Coroutine c) {
+            running.Remove(c);
+        }
+
+        internal static void RunCoroutines() {
+            running.RemoveAll(c => !c.owner);
+            foreach (var c in running.ToArray()) {
+                if (running.Contains(c) && Time.frameCount > c.frame && Time.time + 0.0001f >= c.until) {
+                    c.Step();
+                }
+            }
+        }
+    }
+
+    public class Coroutine {
+        internal IEnumerator routine;
+        internal MonoBehaviour owner;
+        internal int frame;
+        internal float until;
+
+        // Unity logs an exception of a coroutine and ends it.
+        internal void Step() {
+            frame = Time.frameCount;
+            try {
+                if (routine.MoveNext()) {
+                    until = routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0;
+                    return;
+                }
+            }
+            catch (System.Exception e) {
+                Debug.Log(e);
+            }
+            MonoBehaviour.running.Remove(this);
+        }
+    }
+
+    public class WaitForSeconds {
+        internal float seconds;
+
+        public WaitForSeconds(float seconds) {
+            this.seconds = seconds;
+        }
+    }
+}
