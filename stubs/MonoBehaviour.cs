@@ -3,58 +3,51 @@ using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-    public class MonoBehaviour : Component {
-        internal static List<Coroutine> running = new List<Coroutine>();
+	public class MonoBehaviour : Component {
+		internal static List<Coroutine> running = new List<Coroutine>();
 
-        // Runs to the first yield at once.
-        public Coroutine StartCoroutine(IEnumerator routine) {
-            var c = new Coroutine { routine = routine, owner = this };
-            running.Add(c);
-            c.Step();
-            return c;
-        }
+		// Runs to the first yield at once.
+		public Coroutine StartCoroutine(IEnumerator routine) {
+			var c = new Coroutine { routine = routine, owner = this };
+			running.Add(c);
+			c.Step();
+			return c;
+		}
 
-        public void StopCoroutine(Coroutine c) {
-            running.Remove(c);
-        }
+		public void StopCoroutine(Coroutine c) {
+			running.Remove(c);
+		}
 
-        internal static void RunCoroutines() {
-            running.RemoveAll(c => !c.owner);
-            foreach (var c in running.ToArray()) {
-                if (running.Contains(c) && Time.frameCount > c.frame && Time.time + 0.0001f >= c.until) {
-                    c.Step();
-                }
-            }
-        }
-    }
+		internal static void RunCoroutines() {
+			running.RemoveAll(c => !c.owner);
+			foreach (var c in running.ToArray()) {
+				if (running.Contains(c) && Time.frameCount > c.frame && Time.time + 0.0001f >= c.until) {
+					c.Step();
+				}
+			}
+		}
+	}
 
-    public class Coroutine {
-        internal IEnumerator routine;
-        internal MonoBehaviour owner;
-        internal int frame;
-        internal float until;
+	public class Coroutine {
+		internal IEnumerator routine;
+		internal MonoBehaviour owner;
+		internal int frame;
+		internal float until;
 
-        // Unity logs an exception of a coroutine and ends it.
-        internal void Step() {
-            frame = Time.frameCount;
-            try {
-                if (routine.MoveNext()) {
-                    until = routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0;
-                    return;
-                }
-            }
-            catch (System.Exception e) {
-                Debug.Log(e);
-            }
-            MonoBehaviour.running.Remove(this);
-        }
-    }
+		internal void Step() {
+			frame = Time.frameCount;
+			if (!routine.MoveNext()) {
+				MonoBehaviour.running.Remove(this);
+			}
+			until = routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0;
+		}
+	}
 
-    public class WaitForSeconds {
-        internal float seconds;
+	public class WaitForSeconds {
+		internal float seconds;
 
-        public WaitForSeconds(float seconds) {
-            this.seconds = seconds;
-        }
-    }
+		public WaitForSeconds(float seconds) {
+			this.seconds = seconds;
+		}
+	}
 }

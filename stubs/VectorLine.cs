@@ -4,27 +4,23 @@ using System.Collections.Generic;
 using UnityEngine;
 
 namespace Vectrosity {
-    public class VectorLine {
-        public string name;
-        public List<Vector2> points;
-        public float width;
-        public Color color = Color.white;
-        Canvas canvas;
+	public class VectorLine {
+		public List<Vector2> points;
+		public Color color = Color.white;
+		Canvas canvas;
 
-        public VectorLine(string name, List<Vector2> points, float width) {
-            this.name = name;
-            this.points = points;
-            this.width = width;
-        }
+		public VectorLine(string name, List<Vector2> points, float width) {
+			this.points = points;
+		}
 
-        public void SetCanvas(Canvas canvas) {
-            this.canvas = canvas;
-        }
+		public void SetCanvas(Canvas canvas) {
+			this.canvas = canvas;
+		}
 
-        public void Draw() {
-            if (!canvas.lines.Contains(this)) {
-                canvas.lines.Add(this);
-            }
-        }
-    }
+		public void Draw() {
+			if (!canvas.lines.Contains(this)) {
+				canvas.lines.Add(this);
+			}
+		}
+	}
 }
