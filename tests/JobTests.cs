@@ -61,14 +61,14 @@ public class JobTests {
 
 	[Fact]
 	public void TurtlePenFadesBetweenRandomColoursAndToggles() {
-		Play("TextTest", "type akara", "Cast 0.5");
+		Player.Start("TextTest");
 		var t = Player.Turtle;
+		t.RandomColors = new[] { new Color(0, 0, 1) };
+		Play(null, "type akara", "Cast 0.5");
 		var pen = t.Pen.GetComponent<Renderer>().material;
-		Assert.Contains(t.EndColor, t.RandomColors);
-		Near(new Color((t.StartColor.r + t.EndColor.r) / 2, (t.StartColor.g + t.EndColor.g) / 2,
-			(t.StartColor.b + t.EndColor.b) / 2), pen.color);
+		Near(new Color(0.5f, 0, 0.5f), pen.color);
 		Play(null, "wait 1");
-		Near(t.EndColor, pen.color);
+		Near(new Color(0, 0, 1), pen.color);
 		var drawn = Drawing().Count;
 		Play(null, "Pen", "Cast");
 		Assert.False(t.IsDrawing);
