@@ -75,6 +75,7 @@ public static class Player {
 			}
 			Engine.Frame();
 			Input.anyKey = Input.leftMouse = false;
+			said.RemoveWhere(d => !d);
 			foreach (var d in Object.FindObjectsOfType<DestroySoon>().Where(said.Add)) {
 				Console.WriteLine($"  says {d.GetComponent<Text>().text} in {d.transform.parent.gameObject.name} at {P(d.transform.localPosition)}");
 			}

@@ -1,13 +1,10 @@
 // Stand-in for the Unity engine (its player loop, Time, Screen, Input, Random, Debug, Application, Mathf):
 // not Unity, only what the game's scripts call and what the start needs to run frames.
-using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine {
 	public static class Engine {
-		static HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
-
 		// One frame: Start/Update, coroutines, cameras, destroyed objects go, a scene load asked for happens.
 		public static void Frame() {
 			Time.frameCount++;
@@ -30,7 +27,8 @@ namespace UnityEngine {
 		static MonoBehaviour[] Start() {
 			var live = Object.FindObjectsOfType<MonoBehaviour>();
 			foreach (var b in live) {
-				if (started.Add(b)) {
+				if (!b.started) {
+					b.started = true;
 					Call(b, "Start");
 				}
 			}

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public class MonoBehaviour : Component {
 		internal static List<Coroutine> running = new List<Coroutine>();
+		internal bool started;
 
 		// Runs to the first yield at once.
 		public Coroutine StartCoroutine(IEnumerator routine) {

@@ -37,6 +37,9 @@ namespace UnityEngine {
 			for (int i = 0; i < g.components.Count; i++) {
 				map[g.components[i]] = copy.components[i];
 				copy.components[i].gameObject = copy;
+				if (copy.components[i] is MonoBehaviour m) {
+					m.started = false;
+				}
 			}
 			copy.transform = (Transform)map[g.transform];
 			copy.transform.children = new List<Transform>();
