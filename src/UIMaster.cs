@@ -59,7 +59,6 @@ public class UIMaster : MonoBehaviour {
 
     public void StopDrawing() {
         IsWaitingForInput = true;
-        coAnimatePreviewTurtles = StartCoroutine(showPreviewTurtles(DrawingDurationInSeconds));
 
         // all the 'real' turtles turn off
         foreach (var t in CommandableTurtles) {
@@ -67,7 +66,7 @@ public class UIMaster : MonoBehaviour {
             t.StartColor = t.EndColor;
         }
 
-        CreatePreviewTurtles();
+        coAnimatePreviewTurtles = StartCoroutine(showPreviewTurtles(DrawingDurationInSeconds));
     }
 
     IEnumerator showPreviewTurtles(float drawingDurationInSeconds) {
