@@ -16,7 +16,7 @@ public class Arc : MonoBehaviour {
 
 	void Start()
 	{
-		_viewportPoints = new List<Vector2>() { Pen.ViewportStartPoint, Pen.ViewportStartPoint };
+		_viewportPoints = new List<Vector2>() { Pen.ScreenStartPoint, Pen.ScreenStartPoint };
 		RenderLine = new VectorLine("Li3ne", _viewportPoints, Pen.ViewportWidth);
 		RenderLine.color = Pen.Color;
 
@@ -42,7 +42,7 @@ public class Arc : MonoBehaviour {
 		var magnitude = delta_time * Pen.DrawSpeed;
 		var second_point = ((Pen.UnitVectorForAngle) * magnitude);
 		_viewportPoints[1] = Pen.ToScreenFromViewport(second_point) 
-			+ Pen.ViewportStartPoint;
+			+ Pen.ScreenStartPoint;
 
 		RenderLine.SetCanvas(Canvas);
 		RenderLine.Draw();

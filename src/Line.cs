@@ -14,7 +14,7 @@ public class Line : MonoBehaviour {
 	bool _done;
 
 	void Start() {
-		_viewportPoints = new List<Vector2>() { Pen.ViewportStartPoint, Pen.ViewportStartPoint };
+		_viewportPoints = new List<Vector2>() { Pen.ScreenStartPoint, Pen.ScreenStartPoint };
 		RenderLine = new VectorLine("Li3ne", _viewportPoints, Pen.ViewportWidth);
 		RenderLine.color = Pen.Color;
 
@@ -41,7 +41,7 @@ public class Line : MonoBehaviour {
 		var second_point = ((Pen.UnitVectorForAngle) * magnitude);
 		_viewportPoints[1] = Pen.ToScreenFromViewport(second_point) 
 			+ 
-			Pen.ViewportStartPoint;
+			Pen.ScreenStartPoint;
 
 		RenderLine.SetCanvas(Canvas);
 		RenderLine.Draw();

@@ -179,7 +179,7 @@ public class JobTests {
 	public void PreviewsWalkAheadAndDrawLetsTheTurtleDrawForItsTime() {
 		Play("TextTest", "wait 0.5");
 		var previews = Object.FindObjectsOfType<Turtle>().Where(t => !t.ObeyCommands).ToList();
-		Assert.NotEmpty(previews);
+		Assert.Single(previews);
 		Assert.All(previews, p => Assert.False(p.IsDrawing));
 		Assert.All(previews, p => Near(0.5f, 0, p.transform.position));
 		Near(0, 0, At);
@@ -206,12 +206,14 @@ public class JobTests {
 	public void LineAndArcGrowAlongTheirAngleForTheirDuration() {
 		Play("DrawPrimitives", "wait 0.5");
 		var lines = Object.FindObjectOfType<Canvas>().lines;
-		Assert.InRange(lines[0].points[1].x, 2, 239);
+		Assert.InRange(lines[0].points[1].x, 202, 439);
 		Play(null, "wait 2");
 		var line = Object.FindObjectOfType<Line>().Pen;
 		var arc = Object.FindObjectOfType<Arc>().Pen;
-		Near(200 / 600f + line.DrawSpeed * line.DrawDuration * 600, 0.5f, lines[0].points[1]);
-		Near(400 / 600f, 100 / 600f + arc.DrawSpeed * arc.DrawDuration * 600, lines[1].points[1]);
+		Near(200, 300, lines[0].points[0]);
+		Near(200 + line.DrawSpeed * line.DrawDuration * 600, 300, lines[0].points[1]);
+		Near(400, 100, lines[1].points[0]);
+		Near(400, 100 + arc.DrawSpeed * arc.DrawDuration * 600, lines[1].points[1]);
 		Assert.Equal(Color.red, lines[0].color);
 	}
 
