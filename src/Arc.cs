@@ -9,15 +9,15 @@ public class Arc : MonoBehaviour {
 	public Canvas Canvas;
 
 	VectorLine RenderLine;
-	List<Vector2> _viewportPoints;
+	List<Vector2> _screenPoints;
 
 	float StartTime;
 	bool _done;
 
 	void Start()
 	{
-		_viewportPoints = new List<Vector2>() { Pen.ScreenStartPoint, Pen.ScreenStartPoint };
-		RenderLine = new VectorLine("Li3ne", _viewportPoints, Pen.ViewportWidth);
+		_screenPoints = new List<Vector2>() { Pen.ScreenStartPoint, Pen.ScreenStartPoint };
+		RenderLine = new VectorLine("Li3ne", _screenPoints, Pen.ScreenWidth);
 		RenderLine.color = Pen.Color;
 
 		StartTime = - 1;
@@ -41,7 +41,7 @@ public class Arc : MonoBehaviour {
 
 		var magnitude = delta_time * Pen.DrawSpeed;
 		var second_point = ((Pen.UnitVectorForAngle) * magnitude);
-		_viewportPoints[1] = Pen.ToScreenFromViewport(second_point) 
+		_screenPoints[1] = Pen.ToScreenFromViewport(second_point) 
 			+ Pen.ScreenStartPoint;
 
 		RenderLine.SetCanvas(Canvas);

@@ -35,7 +35,7 @@ public class Pen {
 		}
 	}
 
-	public float ViewportWidth {
+	public float ScreenWidth {
 		get {
 			return Width * Mathf.Min(Screen.width, Screen.height);
 		}
