@@ -22,9 +22,8 @@ public class ButtonHelper : MonoBehaviour {
 
     public void AddWordToIncantation() {
         var text = GetComponentInChildren<Text>().text;
-        var p = FindObjectOfType<ParsePath>();
-        var i = p.Source;
-        i.text = i.text + " " + text;
+        var source = FindObjectOfType<ParsePath>().Source;
+        source.text = source.text + " " + text;
     }
 
     public void ResetGraphics() {
@@ -35,11 +34,11 @@ public class ButtonHelper : MonoBehaviour {
     }
 
     static string[] examples = new string[] {
-        "akara akara quat  vez usoro usoro usoro quat vez akara akara",
+        ParsePath.cross_circle,
         ParsePath.hourglass, 
         ParsePath.hexagon, 
         ParsePath.star, 
-        ParsePath.star +"\r\nquint\r\nvez\r\nnasept\r\nusoro usoro  usoro usoro usoro usoro usoro",
+        ParsePath.pentagram,
         ParsePath.spiral
     };
 
